@@ -8,8 +8,7 @@ public class Botones : MonoBehaviour{
 
     //nos llevamos a la escena que queramos
     private void Start(){
-        // Only a stored 1 counts as on, so a missing key turns music off here.
-        if(PlayerPrefs.GetInt("Music") == 1) {
+        if(PlayerPrefs.GetInt("Music", 1) == 1) {
             musica = true;
         }else {
             musica = false;
