@@ -26,7 +26,7 @@ public class CoinsGenerator : MonoBehaviour {
 
     private void InstanciarPowerUpPlataforma() {
         // Skipped while any "Plataformas" object exists, so only one platform is active at a time.
-        if(!ball.GetComponent<TrueBallController>().morir && !(bool)GameObject.FindGameObjectWithTag("Plataformas")){
+        if(!ball.GetComponent<TrueBallController>().morir && !GameObject.FindGameObjectWithTag("Plataformas")){
             float x = Random.Range(-2.68f, 2.34f);
             float y = Random.Range(-2.2f, 0.4f);
             Instantiate(powerUpPlataforma, new Vector3(x, y), new Quaternion(0f, 0f, 0f, 0f));

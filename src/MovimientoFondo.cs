@@ -20,7 +20,7 @@ public class MovimientoFondo : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        if((bool)GameObject.FindGameObjectWithTag("Paleta")){
+        if(GameObject.FindGameObjectWithTag("Paleta")){
             // Parallax: the background shifts x at 1/2.3 of the paddle's x, e.g. paddle at 2.3
             // gives 1.
             gameObject.transform.position = new Vector3(player.transform.position.x / 2.3f, 0, 0); 
