@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class PowerUpPlataforma : MonoBehaviour {
     public GameObject plataforma;
-    private GameObject plataformaBorrar;
 
     // Start is called before the first frame update
     void Start() {
@@ -13,8 +12,7 @@ public class PowerUpPlataforma : MonoBehaviour {
     /// Removes the first "Plataformas" object found, then this pickup's parent.
     /// </summary>
     private void DestruirObjeto() {
-        plataformaBorrar = GameObject.FindGameObjectWithTag("Plataformas");
-        Destroy(plataformaBorrar);
+        Destroy(GameObject.FindGameObjectWithTag("Plataformas"));
         Destroy(transform.parent.gameObject);
     }
 
