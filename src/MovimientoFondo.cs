@@ -1,12 +1,12 @@
 using UnityEngine;
 
 public class MovimientoFondo : MonoBehaviour {
-    GameObject player;
+    GameObject paleta;
     public Sprite[] fondos;
 
     // Start is called before the first frame update
     void Start() {
-        player = GameObject.FindGameObjectWithTag("Paleta");
+        paleta = GameObject.FindGameObjectWithTag("Paleta");
         int i = PlayerPrefs.GetInt("FondoAnterior");
         // Picks one of 4 backgrounds, never the one used last time; fondos needs at least 4
         // entries.
@@ -23,7 +23,7 @@ public class MovimientoFondo : MonoBehaviour {
         if(GameObject.FindGameObjectWithTag("Paleta")){
             // Parallax: the background shifts x at 1/2.3 of the paddle's x, e.g. paddle at 2.3
             // gives 1.
-            gameObject.transform.position = new Vector3(player.transform.position.x / 2.3f, 0, 0); 
+            gameObject.transform.position = new Vector3(paleta.transform.position.x / 2.3f, 0, 0); 
         }
     }
 }

@@ -17,7 +17,7 @@ public class Settings : MonoBehaviour{
         int vibra = PlayerPrefs.GetInt("Vibration", 1);
         // This local shadows the field, hence this.fx below.
         int fx = PlayerPrefs.GetInt("Fx", 1);
-        int musa = PlayerPrefs.GetInt("Music", 1);
+        int musica = PlayerPrefs.GetInt("Music", 1);
 
         // GameObject.Find by name requires these exact object names in the scene.
         vg = GameObject.Find("Vibration");
@@ -36,7 +36,7 @@ public class Settings : MonoBehaviour{
             this.fx = false;
         }
 
-        if(musa == 1) {
+        if(musica == 1) {
             music = true;
         }else {
             music = false;
